@@ -311,9 +311,9 @@ public class LuckyDrawManager : MonoBehaviour
         {
             total += item.ValueOpen;
         }
-        // With a total of 0 or 1, the PrentOpen values are left as they were, so GetHero compares
-        // against whatever they already held.
-        if (total > 1)
+        // With a total of 0 there is no weight to share, and the PrentOpen values are left as they
+        // were.
+        if (total > 0)
         {
             for (int j = 0; j < _list.Count; j++)
             {
@@ -408,6 +408,7 @@ public class LuckyDrawManager : MonoBehaviour
         if (_type == "Food") JSFRelay.UpdateFood(_num, true, true);
         if (_type == "Soul") JSFRelay.UpdateSoul(_num, true, true);
         if (_type == "Cube") JSFRelay.UpdateCube(_num, true, true);
+        isBoxOpening = false;
         CheckResetBox();
     }
 

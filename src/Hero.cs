@@ -1,0 +1,15 @@
+public class Hero
+{
+    public int ID;
+    public int ValueOpen;
+    public float PrentOpen;
+    public string DrawType;
+    public int DrawValue;
+    public float DrawPrent;
+
+    public int Chapter;
+    public int Level;
+    // -1 for a hero that is never a gift.
+    public int LevelGift;
+    public bool IsOpen;
+}

@@ -1,0 +1,4 @@
+public class HeroInfo
+{
+    public string ImageName;
+}
