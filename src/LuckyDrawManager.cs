@@ -424,6 +424,7 @@ public class LuckyDrawManager : MonoBehaviour
             numChapter = 3;
 
         Db.GetDrawNote(JSFUtils.GetNodeMap(LevelPlayer));
+        if (Db.draws.Count <= 0) return;
 
         // Tile packs the per-type box counts as decimal digits: hundreds give the soul count and
         // the last digit the cube count, with food filling the rest of the nine. For example, Tile

@@ -190,6 +190,7 @@ public class LuckyDrawTests
     [InlineData(20, 3, 0)]
     [InlineData(21, 2, 0)]
     [InlineData(41, 3, 4)]
+    [InlineData(121, 0, 0)]
     public void LevelGivesTheNodeAndTheChapter(int level, int souls, int firstHero)
     {
         Query("UPDATE tbl_hero SET IsOpen = 1 WHERE Chapter = 1");
