@@ -42,7 +42,7 @@ public class ConnectData : MonoBehaviour
     }
 
     // draws[0] is tier 1 and holds the node's Tile.
-    public void GetDrawNote(int _node)
+    public void GetDrawNode(int _node)
     {
         draws.Clear();
         SqliteCommand command = Command("SELECT * FROM tbl_draw WHERE Node = $node ORDER BY Tier");

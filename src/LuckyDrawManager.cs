@@ -75,7 +75,7 @@ public class LuckyDrawManager : MonoBehaviour
         // and node lookup.
         LevelPlayer = EncryptedPlayerPrefs.GetInt("Level") - 1;
 
-        GetNoteChap();
+        GetNodeChap();
         GetListHeroOpen();
 
 
@@ -412,7 +412,7 @@ public class LuckyDrawManager : MonoBehaviour
         CheckResetBox();
     }
 
-    private void GetNoteChap()
+    private void GetNodeChap()
     {
         // Every 40 levels make one chapter. Levels at 120 or above leave numChapter at its
         // previous value.
@@ -423,7 +423,7 @@ public class LuckyDrawManager : MonoBehaviour
         if ((LevelPlayer / 40) == 2)
             numChapter = 3;
 
-        Db.GetDrawNote(JSFUtils.GetNodeMap(LevelPlayer));
+        Db.GetDrawNode(JSFUtils.GetNodeMap(LevelPlayer));
         if (Db.draws.Count <= 0) return;
 
         // Tile packs the per-type box counts as decimal digits: hundreds give the soul count and
