@@ -256,7 +256,7 @@ public class LuckyDrawManager : MonoBehaviour
     }
     private void GetHero()
     {
-        // The chosen hero stays pending until UpdateDateHeroNew clears IDHeroOpen, so board resets
+        // The chosen hero stays pending until UpdateDataHeroNew clears IDHeroOpen, so board resets
         // in between keep the same candidate.
         if (IDHeroOpen != 0) return;
 
@@ -346,7 +346,7 @@ public class LuckyDrawManager : MonoBehaviour
         effect.GetComponent<ShowEffectDraw>().SetContent(ConnectData.instance.heroInfoData[_idHero - 1].ImageName, "0");
         JSFRelay.UpdateTicket(1, false, true);
         DialogOpenHero.instances.setContent(_idHero);
-        StartCoroutine(UpdateDateHeroNew(_idHero,3.0f));
+        StartCoroutine(UpdateDataHeroNew(_idHero,3.0f));
         // The box is counted at once here, while reward boxes count only after their two-second
         // delay.
         CheckResetBox();
@@ -361,7 +361,7 @@ public class LuckyDrawManager : MonoBehaviour
 
     }
 
-    IEnumerator UpdateDateHeroNew(int _idHero, float _timeDelay)
+    IEnumerator UpdateDataHeroNew(int _idHero, float _timeDelay)
     {
         yield return new WaitForSeconds(_timeDelay);
         ConnectData.instance.OpenNewHero(_idHero);
