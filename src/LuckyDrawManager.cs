@@ -27,9 +27,9 @@ public class LuckyDrawManager : MonoBehaviour
 
     public int numBoxOpen;
     int LevelPlayer;
-    int numPrentSoul;
-    int numPrentFood;
-    int numPrentCube;
+    int numBoxSoul;
+    int numBoxFood;
+    int numBoxCube;
 
     int numChapter;
 
@@ -127,22 +127,22 @@ public class LuckyDrawManager : MonoBehaviour
             Debug.LogError("tbl_draw is null: levelPlayer > level in tbl_draw");
             return;
         }
-        if (numPrentSoul > 0)
-            for (int i = 0; i < numPrentSoul; i++)
+        if (numBoxSoul > 0)
+            for (int i = 0; i < numBoxSoul; i++)
             {
                 int index = list[UnityEngine.Random.Range(0, list.Count)];
                 setContentBox(BoxDraws[index], "Soul", index);
                 list.Remove(index);
             }
-        if (numPrentFood > 0)
-            for (int i = 0; i < numPrentFood; i++)
+        if (numBoxFood > 0)
+            for (int i = 0; i < numBoxFood; i++)
             {
                 int index = list[UnityEngine.Random.Range(0, list.Count)];
                 setContentBox(BoxDraws[index], "Food", index);
                 list.Remove(index);
             }
-        if (numPrentCube > 0)
-            for (int i = 0; i < numPrentCube; i++)
+        if (numBoxCube > 0)
+            for (int i = 0; i < numBoxCube; i++)
             {
                 int index = list[UnityEngine.Random.Range(0, list.Count)];
                 setContentBox(BoxDraws[index], "Cube", index);
@@ -429,9 +429,9 @@ public class LuckyDrawManager : MonoBehaviour
         // Tile packs the per-type box counts as decimal digits: hundreds give the soul count and
         // the last digit the cube count, with food filling the rest of the nine. For example, Tile
         // 304 gives 3 soul, 4 cube and 2 food boxes.
-        numPrentSoul = Db.draws[0].Tile / 100;
-        numPrentCube = Db.draws[0].Tile % 10;
-        numPrentFood = 9 - (numPrentSoul + numPrentCube);
+        numBoxSoul = Db.draws[0].Tile / 100;
+        numBoxCube = Db.draws[0].Tile % 10;
+        numBoxFood = 9 - (numBoxSoul + numBoxCube);
 
     }
 
