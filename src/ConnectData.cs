@@ -28,7 +28,7 @@ public class ConnectData : MonoBehaviour
         {
             while (reader.Read())
             {
-                heroes.Add(new Hero { ID = reader.GetInt32(0), Chapter = reader.GetInt32(2), Level = reader.GetInt32(3), LevelGift = reader.IsDBNull(4) ? -1 : reader.GetInt32(4), ValueOpen = reader.GetInt32(5), DrawType = reader.GetString(6), DrawValue = reader.GetInt32(7), DrawPrent = reader.GetFloat(8), IsOpen = reader.GetBoolean(9) });
+                heroes.Add(new Hero { ID = reader.GetInt32(0), Chapter = reader.GetInt32(2), Level = reader.GetInt32(3), LevelGift = reader.IsDBNull(4) ? -1 : reader.GetInt32(4), ValueOpen = reader.GetInt32(5), DrawType = reader.GetString(6), DrawValue = reader.GetInt32(7), DrawPercent = reader.GetFloat(8), IsOpen = reader.GetBoolean(9) });
                 heroInfoData.Add(new HeroInfo { ImageName = reader.GetString(1) });
             }
         }

@@ -2,10 +2,10 @@ public class Hero
 {
     public int ID;
     public int ValueOpen;
-    public float PrentOpen;
+    public float PercentOpen;
     public string DrawType;
     public int DrawValue;
-    public float DrawPrent;
+    public float DrawPercent;
 
     public int Chapter;
     public int Level;

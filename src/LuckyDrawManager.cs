@@ -85,7 +85,7 @@ public class LuckyDrawManager : MonoBehaviour
     {
         // A gift hero takes priority and is granted from any box. The pending hero only appears
         // when the box type and amount match its draw settings and a fresh roll falls within
-        // DrawPrent.
+        // DrawPercent.
         if (IDHeroGift != 0)
         {
             OpenHero(id, IDHeroGift);
@@ -97,7 +97,7 @@ public class LuckyDrawManager : MonoBehaviour
 
             float valueTemp = UnityEngine.Random.Range(0, 100f);
 
-            if (Db.heroes[IDHeroOpen - 1].DrawType == _typeDraw && Db.heroes[IDHeroOpen - 1].DrawValue == _numDraw && valueTemp <= Db.heroes[IDHeroOpen - 1].DrawPrent)
+            if (Db.heroes[IDHeroOpen - 1].DrawType == _typeDraw && Db.heroes[IDHeroOpen - 1].DrawValue == _numDraw && valueTemp <= Db.heroes[IDHeroOpen - 1].DrawPercent)
             {
                 OpenHero(id, IDHeroOpen);
                 return;
@@ -273,26 +273,26 @@ public class LuckyDrawManager : MonoBehaviour
 
 
 
-        SetPrentHero(ListHeroTemp);
+        SetPercentHero(ListHeroTemp);
 
         for (int i = 0; i < ListHeroTemp.Count; i++)
         {
             // The first hero wins rolls at or above its cut point. Each later hero wins rolls
             // between its predecessor's cut point and its own.
-            if (i == 0 && RandomOpen <= 100 && RandomOpen >= ListHeroTemp[i].PrentOpen)
+            if (i == 0 && RandomOpen <= 100 && RandomOpen >= ListHeroTemp[i].PercentOpen)
             {
                 IDHeroOpen = ListHeroTemp[i].ID;
                 break;
             }
             else
-                if (i > 0 && RandomOpen < ListHeroTemp[i - 1].PrentOpen && RandomOpen >= ListHeroTemp[i].PrentOpen)
+                if (i > 0 && RandomOpen < ListHeroTemp[i - 1].PercentOpen && RandomOpen >= ListHeroTemp[i].PercentOpen)
             {
                 IDHeroOpen = ListHeroTemp[i].ID;
                 break;
 
             }
             else
-                    if (i == ListHeroTemp.Count - 1 && RandomOpen >= 0 && RandomOpen >= ListHeroTemp[i - 1].PrentOpen)
+                    if (i == ListHeroTemp.Count - 1 && RandomOpen >= 0 && RandomOpen >= ListHeroTemp[i - 1].PercentOpen)
             {
                 IDHeroOpen = ListHeroTemp[i].ID;
                 break;
@@ -303,7 +303,7 @@ public class LuckyDrawManager : MonoBehaviour
         }
     }
 
-    private void SetPrentHero(List<Hero> _list)
+    private void SetPercentHero(List<Hero> _list)
     {
         if (_list.Count == 0) return;
         int total = 0;
@@ -311,7 +311,7 @@ public class LuckyDrawManager : MonoBehaviour
         {
             total += item.ValueOpen;
         }
-        // With a total of 0 there is no weight to share, and the PrentOpen values are left as they
+        // With a total of 0 there is no weight to share, and the PercentOpen values are left as they
         // were.
         if (total > 0)
         {
@@ -319,20 +319,20 @@ public class LuckyDrawManager : MonoBehaviour
             {
                 if (j == 0)
                 {
-                    // PrentOpen values form descending cut points from 100 toward 0, each hero's
+                    // PercentOpen values form descending cut points from 100 toward 0, each hero's
                     // slice sized by its share of the total ValueOpen. For example, values 2, 1
                     // and 1 give 50, 25 and then 0 for the last hero, which also absorbs any
                     // rounding remainder.
-                    _list[j].PrentOpen = 100 - ((float)_list[j].ValueOpen / (float)total) * 100;
+                    _list[j].PercentOpen = 100 - ((float)_list[j].ValueOpen / (float)total) * 100;
                 }
                 if (j > 0)
                 {
-                    _list[j].PrentOpen = _list[j - 1].PrentOpen - ((float)_list[j].ValueOpen / (float)total) * 100;
+                    _list[j].PercentOpen = _list[j - 1].PercentOpen - ((float)_list[j].ValueOpen / (float)total) * 100;
 
                 }
                 if (j == _list.Count - 1)
                 {
-                    _list[j].PrentOpen = 0;
+                    _list[j].PercentOpen = 0;
                 }
 
 

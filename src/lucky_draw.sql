@@ -4,7 +4,7 @@
 CREATE TABLE IF NOT EXISTS tbl_draw (Node INTEGER, Tier INTEGER, Tile INTEGER, Soul INTEGER, Soul_Percent REAL, Food INTEGER, Food_Percent REAL, Cube INTEGER, Cube_Percent REAL, PRIMARY KEY (Node, Tier));
 
 -- tbl_hero: levels are 0-based; a hero without LevelGift is never a gift.
-CREATE TABLE IF NOT EXISTS tbl_hero (ID INTEGER PRIMARY KEY, ImageName TEXT, Chapter INTEGER, Level INTEGER, LevelGift INTEGER, ValueOpen INTEGER, DrawType TEXT, DrawValue INTEGER, DrawPrent REAL, IsOpen INTEGER DEFAULT 0);
+CREATE TABLE IF NOT EXISTS tbl_hero (ID INTEGER PRIMARY KEY, ImageName TEXT, Chapter INTEGER, Level INTEGER, LevelGift INTEGER, ValueOpen INTEGER, DrawType TEXT, DrawValue INTEGER, DrawPercent REAL, IsOpen INTEGER DEFAULT 0);
 
 INSERT OR IGNORE INTO tbl_draw VALUES
 (1, 1, 304, 100, 90, 250, 85, 10, 95),

@@ -117,7 +117,7 @@ public class LuckyDrawTests
     [Fact]
     public void ButtonXWaitsForTheRewardThenHidesTheDialogAndRefills()
     {
-        Query("UPDATE tbl_hero SET DrawPrent = 0");
+        Query("UPDATE tbl_hero SET DrawPercent = 0");
         Start(12);
         Run("open 1", "wait 3", "open 2", "x");
         Assert.True(Box(2).isOpen);
@@ -150,7 +150,7 @@ public class LuckyDrawTests
     [Fact]
     public void PendingHeroComesOnlyFromABoxOfItsTypeAndTier()
     {
-        Query("UPDATE tbl_draw SET Soul_Percent = 0, Food_Percent = 0, Cube_Percent = 0 WHERE Tier = 1; UPDATE tbl_hero SET DrawPrent = 100, DrawValue = 1");
+        Query("UPDATE tbl_draw SET Soul_Percent = 0, Food_Percent = 0, Cube_Percent = 0 WHERE Tier = 1; UPDATE tbl_hero SET DrawPercent = 100, DrawValue = 1");
         int hero = Start(1).IDHeroOpen;
         string type = ConnectData.instance.heroes[hero - 1].DrawType;
         int other = Enumerable.Range(1, 9).First(n => Box(n).typeDraw != type);
@@ -168,13 +168,13 @@ public class LuckyDrawTests
         LuckyDrawManager manager = Start(1);
         manager.ListHeroTemp = new List<Hero> { new Hero { ID = 1, ValueOpen = 2 }, new Hero { ID = 2, ValueOpen = 1 }, new Hero { ID = 3, ValueOpen = 1 } };
         Run("x");
-        Assert.Equal(new[] { 50f, 25f, 0f }, manager.ListHeroTemp.Select(h => h.PrentOpen));
+        Assert.Equal(new[] { 50f, 25f, 0f }, manager.ListHeroTemp.Select(h => h.PercentOpen));
         Assert.Equal(manager.RandomOpen >= 50 ? 1 : manager.RandomOpen >= 25 ? 2 : 3, manager.IDHeroOpen);
         // A hero left alone with weight 1, still holding its old cut point, wins every roll.
         for (int i = 0; i < 30; i++)
         {
             manager.IDHeroOpen = 0;
-            manager.ListHeroTemp = new List<Hero> { new Hero { ID = 4, ValueOpen = 1, PrentOpen = 50 } };
+            manager.ListHeroTemp = new List<Hero> { new Hero { ID = 4, ValueOpen = 1, PercentOpen = 50 } };
             Run("x");
             Assert.Equal(4, manager.IDHeroOpen);
         }
