@@ -323,11 +323,11 @@ public class LuckyDrawManager : MonoBehaviour
                     // slice sized by its share of the total ValueOpen. For example, values 2, 1
                     // and 1 give 50, 25 and then 0 for the last hero, which also absorbs any
                     // rounding remainder.
-                    _list[j].PercentOpen = 100 - ((float)_list[j].ValueOpen / (float)total) * 100;
+                    _list[j].PercentOpen = 100 - ((float)_list[j].ValueOpen / total) * 100;
                 }
                 if (j > 0)
                 {
-                    _list[j].PercentOpen = _list[j - 1].PercentOpen - ((float)_list[j].ValueOpen / (float)total) * 100;
+                    _list[j].PercentOpen = _list[j - 1].PercentOpen - ((float)_list[j].ValueOpen / total) * 100;
 
                 }
                 if (j == _list.Count - 1)
