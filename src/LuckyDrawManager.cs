@@ -216,7 +216,7 @@ public class LuckyDrawManager : MonoBehaviour
     private void CheckResetBox()
     {
         numBoxOpen++;
-        if (numBoxOpen == 9)
+        if (numBoxOpen == BoxDraws.Length)
         {
             ButtonBuyTicket.instances.ShowButtonX(false);
             ResetBoxDraw(false);
@@ -431,7 +431,7 @@ public class LuckyDrawManager : MonoBehaviour
         // 304 gives 3 soul, 4 cube and 2 food boxes.
         numBoxSoul = Db.draws[0].Tile / 100;
         numBoxCube = Db.draws[0].Tile % 10;
-        numBoxFood = 9 - (numBoxSoul + numBoxCube);
+        numBoxFood = BoxDraws.Length - (numBoxSoul + numBoxCube);
 
     }
 
